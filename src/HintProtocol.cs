@@ -8,10 +8,10 @@ namespace Evritra.Voice.Notification
     {
         private const string _ClassName = "HintProtocol";
         /// <summary>
-        /// Matches any lowercase marker name followed by 1 to 14 characters of any kind. The time
-        /// forms below are stricter.
+        /// Matches any lowercase marker name followed by 1 to 16 characters of any kind, enough for
+        /// the longest time form below; the time forms are stricter.
         /// </summary>
-        private const string _HintProtocolTimePattern = @"(<--[a-z]{1,}:[\w\W]{1,14}-->)";
+        private const string _HintProtocolTimePattern = @"(<--[a-z]{1,}:[\w\W]{1,16}-->)";
         private const string _HHmmTimePattern = @"(<--time:[\d]{2}[:][\d]{2}-->)";
         private const string _MMDDHHmmPattern = @"(<--time:[\d]{1,2}月[\d]{1,2}日[\d]{2}[:][\d]{2}-->)";
         private const string _YYYYMMDDHHmmPattern = @"<--time:[\d]{4}年[\d]{1,2}月[\d]{1,2}日[\d]{2}[:][\d]{2}-->";

@@ -105,9 +105,9 @@ namespace Evritra.Voice.Notification
             var plainText = hint?.hintLink?.linkText;
             // Rewrites linkText only when it is non-blank and in the time protocol. A null hint or
             // hintLink is skipped.
-            if (!(string.IsNullOrWhiteSpace(plainText) || !LocalDateTimeHelper.IsTimeProtocol(plainText)))
+            if (!(string.IsNullOrWhiteSpace(plainText) || !HintProtocol.IsTimeProtocol(plainText)))
             {
-                hint.hintLink.linkText = LocalDateTimeHelper.GetTimeProtocolFormatText(plainText);
+                hint.hintLink.linkText = HintProtocol.GetTimeProtocolFormatText(plainText);
             }
             Logger.Instance.Info(PartialClassName, nameof(TimeProtocolMessageParser), "End");
         }

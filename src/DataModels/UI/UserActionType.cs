@@ -1,0 +1,7 @@
+namespace Evritra.Voice.DataModels.UI
+{
+    public enum UserActionType
+    {
+        OpenPageWithAppLink,
+    }
+}
