@@ -57,16 +57,24 @@ namespace Evritra.Voice.Notification.Tests
         [Fact]
         public void FourTemplatesCarryTheirContent()
         {
-            var generator = new ToastGenerator();
-            foreach (int type in new[] { 1, 2, 3, 4 })
+            var expected = new Dictionary<int, string[]>
             {
-                var row = Row(ToastPopupTimeType.POWERUP, type, DateTime.Now);
+                { 1, new[] { "linkApi=app://page", "ToastLogo.png\" placement=\"appLogoOverride\"", "content=\"Open\" arguments=\"action=link;", "content=\"Close\" arguments=\"action=dismiss;" } },
+                { 2, new[] { "linkApi=app://image", "ToastHero.png\" placement=\"hero\"", "ToastLogo.png\" placement=\"appLogoOverride\"" } },
+                { 3, new[] { "<input id=\"skill\" type=\"selection\" defaultInput=\"skill1\"><selection id=\"skill1\" content=\"Skill one\" />", "content=\"Open\" arguments=\"linkType=0;", "content=\"Close\" arguments=\"action=dismiss;" } },
+                { 4, new[] { "<input id=\"skill\" type=\"text\" placeHolderContent=\"Ask\" />", "content=\"Reply\" arguments=\"linkType=0;title=Title " } },
+            };
+            var generator = new ToastGenerator();
+            foreach (var template in expected)
+            {
+                var row = Row(ToastPopupTimeType.POWERUP, template.Key, DateTime.Now);
                 ToastContent toast = generator.GenerateTemplate(row).GetToastContent();
                 string xml = toast.GetContent();
-                Assert.Contains("Title " + row.Id, xml);
-                Assert.Contains("Intro", xml);
-                Assert.Contains("templateType=" + type, toast.Launch);
+                Assert.Contains("<text>Title " + row.Id + "</text><text>Sub</text><text>Intro</text>", xml);
+                Assert.Contains("isCMS=1", toast.Launch);
+                Assert.Contains("templateType=" + template.Key, toast.Launch);
                 Assert.Contains("toastId=" + row.Id, toast.Launch);
+                Assert.All(template.Value, part => Assert.Contains(part, xml));
             }
         }
 
@@ -120,6 +128,7 @@ namespace Evritra.Voice.Notification.Tests
                     btn1Title = "Open",
                     btn2Title = "Close",
                     btn1Link = new CMSActionTemplate { linkType = 5, linkApi = "app://page", linkText = "Page" },
+                    imgLink = new CMSActionTemplate { linkType = 6, linkApi = "app://image", linkText = "Image" },
                     commandList = new List<CMSActionTemplate> { new CMSActionTemplate { linkApi = "skill1", linkText = "Skill one" } },
                     textDefault = "Ask",
                 },
