@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
+using Evritra.Voice.Common;
 using Evritra.Voice.DataModels.UI;
 using Evritra.Voice.Notification;
 using Evritra.Voice.VoiceViewModel;
@@ -50,8 +51,8 @@ namespace Evritra.Voice.Notification.Tests
             Assert.NotNull(ShownToast(powerUp.Id, before, 0));
             Assert.Null(ShownToast(timed.Id, before, 0));
             Assert.NotNull(ShownToast(timed.Id, before, 5000));
-            Assert.Equal("1", Evritra.Voice.Common.ClientConfigManager.Instance.ReadNotification(timed.Id, "ShowTimes", null));
-            Assert.Equal(timed.beginTime, Evritra.Voice.Common.ClientConfigManager.Instance.ReadNotification(timed.Id, "BeginDate", null));
+            Assert.Equal("1", ClientConfigManager.Instance.ReadNotification(timed.Id, "ShowTimes", null));
+            Assert.Equal(timed.beginTime, ClientConfigManager.Instance.ReadNotification(timed.Id, "BeginDate", null));
         }
 
         [Fact]
