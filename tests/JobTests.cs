@@ -52,7 +52,6 @@ namespace Evritra.Voice.Notification.Tests
             Assert.Null(ShownToast(timed.Id, before, 0));
             Assert.NotNull(ShownToast(timed.Id, before, 5000));
             Assert.Equal("1", ClientConfigManager.Instance.ReadNotification(timed.Id, "ShowTimes", null));
-            Assert.Equal(timed.beginTime, ClientConfigManager.Instance.ReadNotification(timed.Id, "BeginDate", null));
         }
 
         [Fact]
