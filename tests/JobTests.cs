@@ -154,7 +154,7 @@ namespace Evritra.Voice.Notification.Tests
             return null;
         }
 
-        internal static bool WaitForHint(HintRowItem hint, Action start, int waitMs)
+        private static bool WaitForHint(HintRowItem hint, Action start, int waitMs)
         {
             using (var arrived = new ManualResetEventSlim())
             {
