@@ -43,7 +43,7 @@ namespace Evritra.Voice.Notification.Tests
         public void ServerRowsAreShownAndRecorded()
         {
             var powerUp = Row(ToastPopupTimeType.POWERUP, 1, DateTime.Now.AddHours(-1));
-            var timed = Row(ToastPopupTimeType.HANDWARE, 1, DateTime.Now.AddSeconds(1));
+            var timed = Row(ToastPopupTimeType.HANDWARE, 1, DateTime.Now.AddSeconds(3));
             int before = ToastNotificationManagerCompat.ShownToasts.Count;
 
             NotificationAgent.Instance.ReceiveNotificationItems(new NotifyResponse { rows = new List<RowItem> { powerUp, timed } });
