@@ -119,12 +119,22 @@ namespace Evritra.Voice.Notification
 
         private void CreateTimer(double interval)
         {
-            // A new Timer is created on each call. AutoReset defaults to true, so the handler
-            // detaches itself on the first Elapsed and the hint is sent once per timer.
-            _hintTimer = new Timer();
-            _hintTimer.Interval = interval;
-            _hintTimer.Elapsed += _hintTimer_Elapsed;
-            _hintTimer.Start();
+            // A new Timer is created on each call and the previous one is released. AutoReset
+            // defaults to true, so the handler stops its timer on the first Elapsed and the hint is
+            // sent once per timer. An interval above Int32.MaxValue ms (about 24.8 days) makes the
+            // setter throw; the catch logs it and no timed hint is scheduled.
+            _hintTimer?.Dispose();
+            try
+            {
+                _hintTimer = new Timer();
+                _hintTimer.Interval = interval;
+                _hintTimer.Elapsed += _hintTimer_Elapsed;
+                _hintTimer.Start();
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.Error(PartialClassName, nameof(CreateTimer), "Failed for {0}", ex.Message);
+            }
         }
 
         /// <summary>
@@ -132,7 +142,9 @@ namespace Evritra.Voice.Notification
         /// </summary>
         private void _hintTimer_Elapsed(object sender, object e)
         {
-            _hintTimer.Elapsed -= _hintTimer_Elapsed;
+            var timer = (Timer)sender;
+            timer.Stop();
+            timer.Elapsed -= _hintTimer_Elapsed;
             SendHintToVMManager(_timedHintRowItems.FirstOrDefault());
         }
 
@@ -291,9 +303,10 @@ namespace Evritra.Voice.Notification
                         // The argument string is split as "key=value;key=value". A part with no
                         // '=' maps to an empty value, and only the text before any second '=' is
                         // kept. Dictionary.Add throws on a repeated key; the catch below logs it
-                        // and nothing is raised.
+                        // and nothing is raised. Values are unescaped, as the toast builder escapes
+                        // '%', ';' and '=' in them.
                         var arr = strList[i].Split('=');
-                        argsDic.Add(arr[0], arr.Length > 1 ? arr[1] : "");
+                        argsDic.Add(arr[0], arr.Length > 1 ? Uri.UnescapeDataString(arr[1]) : "");
                     }
 
                     if (argsDic.Count > 0)
@@ -600,7 +613,7 @@ namespace Evritra.Voice.Notification
         public void ShowInstallServiceNotify(string message, string title = "", string buttonContent = "", string noButtonContent = "")
         {
             Logger.Instance.Info(ClassName, "ShowInstallServiceNotify", "Begin");
-            var toastContent = _toastGenerater.GenerateInstallServiceTemplate(message, "", buttonContent, noButtonContent);
+            var toastContent = _toastGenerater.GenerateInstallServiceTemplate(message, title, buttonContent, noButtonContent);
             if (toastContent == null)
                 return;
 
@@ -612,7 +625,7 @@ namespace Evritra.Voice.Notification
         private void ShowUpdateServiceNotify(string message, string title = "", string buttonContent = "", string noButtonContent = "")
         {
             Logger.Instance.Info(ClassName, "ShowUpdateServiceNotify", "Begin");
-            var toastContent = _toastGenerater.GenerateUpdateServiceTemplate(message, "", buttonContent, noButtonContent);
+            var toastContent = _toastGenerater.GenerateUpdateServiceTemplate(message, title, buttonContent, noButtonContent);
             if (toastContent == null)
                 return;
 

@@ -141,6 +141,12 @@ namespace Evritra.Voice.Notification
                                             result = toast;
                                         }
                                     }
+                                    else
+                                    {
+                                        // As in AddMessageToList, a missing or unparsable
+                                        // LastShowDate does not block the toast.
+                                        result = toast;
+                                    }
 
                                 }
                                 else

@@ -255,11 +255,12 @@ namespace Evritra.Voice.Notification
 
             if (iconUrl != null)
             {
-                WebClient webClient = new WebClient();
-                // This is a synchronous download on the calling thread, so a slow server delays
-                // building the toast.
-                webClient.DownloadFile(new Uri(iconUrl), fileName);
-                webClient.Dispose();
+                using (WebClient webClient = new WebClient())
+                {
+                    // This is a synchronous download on the calling thread, so a slow server delays
+                    // building the toast.
+                    webClient.DownloadFile(new Uri(iconUrl), fileName);
+                }
             }
             Logger.Instance.Info(className, "StoreImageToLocal", "End and the image is {0}", fileName);
             return fileName;

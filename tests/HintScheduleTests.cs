@@ -26,6 +26,22 @@ namespace Evritra.Voice.Notification.Tests
         }
 
         [Fact]
+        public void ASecondLoadReplacesTheScheduledHintWhichIsSentOnce()
+        {
+            var old = new HintRowItem { showPointId = "2", isLocalTime = true, beginTime = DateTime.Now.AddSeconds(1), endTime = DateTime.Now.AddHours(1), hintLink = new CMSActionTemplate() };
+            var next = new HintRowItem { showPointId = "2", isLocalTime = true, beginTime = DateTime.Now.AddSeconds(1.5), endTime = DateTime.Now.AddHours(1), hintLink = new CMSActionTemplate() };
+            var shown = new List<HintRowItem>();
+            Action<HintRowItem> handler = hint => { if (hint == old || hint == next) shown.Add(hint); };
+            ViewModelManager.Instance.HintChanged += handler;
+            NotificationAgent.Instance.CreateHintMessage(new ObservableCollection<HintRowItem> { old });
+            NotificationAgent.Instance.CreateHintMessage(new ObservableCollection<HintRowItem> { next });
+            Thread.Sleep(3200);
+            ViewModelManager.Instance.HintChanged -= handler;
+
+            Assert.Equal(new[] { next }, shown);
+        }
+
+        [Fact]
         public void EndedRowsAreDroppedAndABegunRowWaitsTheInterval()
         {
             var ended = new HintRowItem { showPointId = "2", isLocalTime = true, beginTime = DateTime.Now.AddHours(-2), endTime = DateTime.Now.AddHours(-1), hintLink = new CMSActionTemplate() };

@@ -93,7 +93,7 @@ namespace Evritra.Voice.Notification.Tests
             ToastNotificationManagerCompat.Activate(button.Arguments);
 
             var link = Assert.IsType<CMSActionTemplate>(Assert.Single(raised));
-            Assert.Equal("app://page", link.linkApi);
+            Assert.Equal("app://page?id=1", link.linkApi);
             Assert.Equal(5, link.linkType);
             Assert.Equal(button.Arguments, Assert.Single(events));
         }
@@ -127,7 +127,7 @@ namespace Evritra.Voice.Notification.Tests
                     intro = "Intro",
                     btn1Title = "Open",
                     btn2Title = "Close",
-                    btn1Link = new CMSActionTemplate { linkType = 5, linkApi = "app://page", linkText = "Page" },
+                    btn1Link = new CMSActionTemplate { linkType = 5, linkApi = "app://page?id=1", linkText = "Page" },
                     imgLink = new CMSActionTemplate { linkType = 6, linkApi = "app://image", linkText = "Image" },
                     commandList = new List<CMSActionTemplate> { new CMSActionTemplate { linkApi = "skill1", linkText = "Skill one" } },
                     textDefault = "Ask",

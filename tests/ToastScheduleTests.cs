@@ -70,6 +70,18 @@ namespace Evritra.Voice.Notification.Tests
         }
 
         [Fact]
+        public void RowWhoseRecordHasNoShowDateIsStillReturned()
+        {
+            var row = JobTests.Row(ToastPopupTimeType.HANDWARE, 1, DateTime.Now.AddHours(1));
+            ClientConfigManager.Instance.WriteNotification(row.Id, "ShowTimes", "1");
+            var container = new NotificationContainer();
+
+            container.AddMessageToList(row);
+
+            Assert.Same(row, container.GetNotification());
+        }
+
+        [Fact]
         public void ContainerOrdersRowsRefusesDuplicatesAndDropsExpiredRows()
         {
             DateTime now = DateTime.Now;
