@@ -81,12 +81,12 @@ namespace Evritra.Voice.Notification
                 }
                 else
                 {
-                    Logger.Instance.Error(ClassName, "AddMessageToList", "insert failed because of {0} exist in list. ", new object[] { notification });
+                    Logger.Instance.Error(ClassName, "AddMessageToList", "insert failed because of {0} exist in list. ", notification);
                 }
             }
             catch (Exception ex)
             {
-                Logger.Instance.Error(ClassName, "AddMessageToList", "Failed for {0}", new object[] { ex.Message }); ;
+                Logger.Instance.Error(ClassName, "AddMessageToList", "Failed for {0}", ex.Message);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Evritra.Voice.Notification
             }
             catch (Exception ex)
             {
-                Logger.Instance.Error(ClassName, "RemoveNotification", "Failed for {0}", new object[] { ex.Message }); ;
+                Logger.Instance.Error(ClassName, "RemoveNotification", "Failed for {0}", ex.Message);
             }
         }
         private object _lock = new object();
@@ -167,7 +167,7 @@ namespace Evritra.Voice.Notification
             }
             catch (Exception ex)
             {
-                Logger.Instance.Error(ClassName, "GetNotification", "Failed for {0}", new object[] { ex.Message });
+                Logger.Instance.Error(ClassName, "GetNotification", "Failed for {0}", ex.Message);
             }
             return result;
         }

@@ -51,7 +51,7 @@ namespace Evritra.Voice.Notification
             }
             catch (Exception ex)
             {
-                Logger.Instance.Error("ToastConfigure", "CleanUpConfig", "Failed for {0}", new object[] { ex.Message }); ;
+                Logger.Instance.Error("ToastConfigure", "CleanUpConfig", "Failed for {0}", ex.Message);
             }
         }
         public static string Read(string section, string Key)
