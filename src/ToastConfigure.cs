@@ -7,8 +7,6 @@ namespace Evritra.Voice.Notification
 {
     internal class ToastConfigure
     {
-        static ToastConfigure()
-        {}
         /// <summary>
         /// Deletes every stored notification section whose name is not in toastIds; a null toastIds
         /// ends up in the catch and nothing is deleted.
