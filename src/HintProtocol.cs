@@ -36,21 +36,18 @@ namespace Evritra.Voice.Notification
         {
             // Null or whitespace-only input yields an empty string rather than the input.
             if (string.IsNullOrWhiteSpace(message)) return "";
-            MatchEvaluator action = new MatchEvaluator(HHMMTimeFormat);
-            return Regex.Replace(message, _HHmmTimePattern, action);
+            return Regex.Replace(message, _HHmmTimePattern, HHMMTimeFormat);
 
         }
         public static string GetMMDDHHMMTimeFormatText(string message)
         {
             if (string.IsNullOrWhiteSpace(message)) return "";
-            MatchEvaluator action = new MatchEvaluator(MMDDHHMMTimeFormat);
-            return Regex.Replace(message, _MMDDHHmmPattern, action);
+            return Regex.Replace(message, _MMDDHHmmPattern, MMDDHHMMTimeFormat);
         }
         public static string GetYYYYMMDDHHMMTimeFormatText(string message)
         {
             if (string.IsNullOrWhiteSpace(message)) return "";
-            MatchEvaluator action = new MatchEvaluator(YYYYMMDDHHMMTimeFormat);
-            return Regex.Replace(message, _YYYYMMDDHHmmPattern, action);
+            return Regex.Replace(message, _YYYYMMDDHHmmPattern, YYYYMMDDHHMMTimeFormat);
         }
         private static string HHMMTimeFormat(Match match)
         {
@@ -72,7 +69,7 @@ namespace Evritra.Voice.Notification
                 }
                 catch
                 {
-                    Logger.Instance.Error(_ClassName, $"HHMMTimeFormat parser error");
+                    Logger.Instance.Error(_ClassName, "HHMMTimeFormat parser error");
                 }
             }
             return res;
@@ -94,7 +91,7 @@ namespace Evritra.Voice.Notification
                 }
                 catch
                 {
-                    Logger.Instance.Error(_ClassName, $"MMDDHHMMTimeFormat parser error");
+                    Logger.Instance.Error(_ClassName, "MMDDHHMMTimeFormat parser error");
                 }
             }
             return res;
@@ -114,7 +111,7 @@ namespace Evritra.Voice.Notification
                 }
                 catch
                 {
-                    Logger.Instance.Error(_ClassName, $"YYYYMMDDHHMMTimeFormat parser error");
+                    Logger.Instance.Error(_ClassName, "YYYYMMDDHHMMTimeFormat parser error");
                 }
             }
             return res;
