@@ -105,7 +105,7 @@ namespace Evritra.Voice.Notification
             var plainText = hint?.hintLink?.linkText;
             // Rewrites linkText only when it is non-blank and in the time protocol. A null hint or
             // hintLink is skipped.
-            if (!(string.IsNullOrWhiteSpace(plainText) || !HintProtocol.IsTimeProtocol(plainText)))
+            if (!string.IsNullOrWhiteSpace(plainText) && HintProtocol.IsTimeProtocol(plainText))
             {
                 hint.hintLink.linkText = HintProtocol.GetTimeProtocolFormatText(plainText);
             }
