@@ -401,23 +401,23 @@ namespace Evritra.Voice.Notification
                     {
                         int count = 0;
                         // An unreadable count parses as 0, so 1 is written.
-                        int.TryParse(ToastConfigure.Read(item.Id, "ShowTimes"), out count);
-                        ToastConfigure.Write(item.Id, "ShowTimes", (++count).ToString());
+                        int.TryParse(ToastConfigure.Read(item.Id, SectionKeyNames.ShowTimes), out count);
+                        ToastConfigure.Write(item.Id, SectionKeyNames.ShowTimes, (++count).ToString());
                     }
                     catch
                     {
-                        ToastConfigure.Write(item.Id, "ShowTimes", "1");
+                        ToastConfigure.Write(item.Id, SectionKeyNames.ShowTimes, "1");
                     }
                 }
                 else
                 {
                     // Begin and end dates are stored only when the section is first created;
                     // LastShowDate is updated on every show.
-                    ToastConfigure.Write(item.Id, "ShowTimes", "1");
-                    ToastConfigure.Write(item.Id, "BeginDate", item.beginTime);
-                    ToastConfigure.Write(item.Id, "EndDate", item.endTime);
+                    ToastConfigure.Write(item.Id, SectionKeyNames.ShowTimes, "1");
+                    ToastConfigure.Write(item.Id, SectionKeyNames.BeginDate, item.beginTime);
+                    ToastConfigure.Write(item.Id, SectionKeyNames.EndDate, item.endTime);
                 }
-                ToastConfigure.Write(item.Id, "LastShowDate", DateTime.Now.ToShortDateString());
+                ToastConfigure.Write(item.Id, SectionKeyNames.LastShowDate, DateTime.Now.ToShortDateString());
             }
         }
 
@@ -429,7 +429,7 @@ namespace Evritra.Voice.Notification
                 Logger.Instance.Info(ClassName, "RefreshPopupToastTimer", "Begin");
                 if (ToastConfigure.SectionExists(item.Id))
                 {        
-                    var showTimesStr = ToastConfigure.Read(item.Id, "ShowTimes");                    
+                    var showTimesStr = ToastConfigure.Read(item.Id, SectionKeyNames.ShowTimes);                    
                     int.TryParse(showTimesStr, out int showTimes);
                     // A showCount of 0 or less means unlimited, and a missing section always
                     // passes. Example: showCount 3 with ShowTimes "3" blocks the toast. On

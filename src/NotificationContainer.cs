@@ -35,7 +35,7 @@ namespace Evritra.Voice.Notification
                 //check this notification is already be popup today.
                 if (ToastConfigure.SectionExists(notification.Id))
                 {
-                    string lastShowDate = ToastConfigure.Read(notification.Id, "LastShowDate");
+                    string lastShowDate = ToastConfigure.Read(notification.Id, SectionKeyNames.LastShowDate);
                     DateTime showDate = DateTime.Now;
                     // A missing or unparsable LastShowDate does not block the toast; it is only
                     // skipped when the stored date falls on today.
@@ -131,7 +131,7 @@ namespace Evritra.Voice.Notification
                                 //avoid the same toast was pop-up by others.
                                 if (ToastConfigure.SectionExists(toast.Id))
                                 {
-                                    string lastShowDate = ToastConfigure.Read(toast.Id, "LastShowDate");
+                                    string lastShowDate = ToastConfigure.Read(toast.Id, SectionKeyNames.LastShowDate);
                                     DateTime showDate = DateTime.Now;
                                     if (DateTime.TryParse(lastShowDate, out showDate))
                                     {
